@@ -276,6 +276,30 @@ namespace SQLpermissions
       }
 
       /// <summary>
+      /// This writes the registered servers to servers.xml, creating the settings folder first,
+      /// so the next start lists them. A failure is only logged, so the UI carries on.
+      /// </summary>
+      private void SaveServerList()
+      {
+         using (Log.InfoCall("SaveServerList"))
+         {
+            try
+            {
+               Directory.CreateDirectory(SettingsPath);
+               XmlSerializer serializer = new XmlSerializer(typeof(List<ServerInfo>));
+               using (FileStream writer = new FileStream(ServersFile, FileMode.Create))
+               {
+                  serializer.Serialize(writer, AllServers);
+               }
+            }
+            catch (Exception exc)
+            {
+               Log.Error(exc);
+            }
+         }
+      }
+
+      /// <summary>
       /// This opens the registration dialog seeded with the current selection. It returns the
       /// dialog's connection on OK and null on cancel. The combos are repopulated from AllServers
       /// in both cases so they match the list handed to the dialog.
@@ -289,6 +313,7 @@ namespace SQLpermissions
             if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
                ServerInfo newInfo = dialog.NewServerInfo;
+               SaveServerList();
 
                //refresh the server collections
                PopulateServerCombos(AllServers);
@@ -828,10 +853,13 @@ namespace SQLpermissions
       {
          if (ValidateOptions())
          {
-            // The script is built from the source server by name with new credentials, not from
-            // the open SqlConnection. SelectedItem is non-null here because ValidateOptions
-            // checked it.
-            Core.ServerInformation server = new Core.ServerInformation(SourceServer.DataSource, new Core.SQLCredentials(false));
+            // The script is built from the source server by name with the credentials it was
+            // registered with, not from the open SqlConnection. The principal's SelectedItem is
+            // non-null here because ValidateOptions checked it, and the principals were listed
+            // from the selected source server.
+            ServerInfo source = (ServerInfo)_SourceServerCmBx.SelectedItem;
+            Core.SQLCredentials credentials = new Core.SQLCredentials(source.AuthenticationType == AuthenticationTypeEnum.SQLServerAuthentication, source.UserName, source.Password);
+            Core.ServerInformation server = new Core.ServerInformation(SourceServer.DataSource, credentials);
             BackgroundWorker worker = new BackgroundWorker();
             worker.WorkerReportsProgress = true;
             Clone.CloneResults result = Clone.UserCloneHelper.GetCloneScript(server, _SourcePrincipalCmBx.SelectedItem.ToString(), GetCloneOptions(), worker);
