@@ -133,8 +133,7 @@ namespace SQLpermissions.Tests
                 cmd.ExecuteNonQuery();
                 Assert.Contains(name, SQLhelper.GetDatabaseUsers(conn, "Sales"));
             }
-            ServerInfo login = new ServerInfo { ServerName = StandIn.Sql2012, AuthenticationType = AuthenticationTypeEnum.SQLServerAuthentication, UserName = name, Password = "App-Pass-1" };
-            using (SqlConnection conn = SQLhelper.GetConnection(login))
+            using (SqlConnection conn = SQLhelper.GetConnection(StandIn.Login(StandIn.Sql2012, name, "App-Pass-1")))
             {
                 Assert.True(SQLhelper.ConnectionReady(conn));
                 Assert.Equal("Inventory", conn.Database);

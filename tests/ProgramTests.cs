@@ -327,8 +327,7 @@ namespace SQLpermissions.Tests
                     Get<ButtonX>(form, "_ExecuteScriptBtn").PerformClick();
                 }
             });
-            ServerInfo login = new ServerInfo { ServerName = StandIn.Sql2012, AuthenticationType = AuthenticationTypeEnum.SQLServerAuthentication, UserName = name, Password = "New-Pass-1" };
-            using (SqlConnection conn = SQLhelper.GetConnection(login))
+            using (SqlConnection conn = SQLhelper.GetConnection(StandIn.Login(StandIn.Sql2012, name, "New-Pass-1")))
             {
                 Assert.True(SQLhelper.ConnectionReady(conn));
             }

@@ -23,7 +23,12 @@ namespace SQLpermissions.Tests
 
         public static ServerInfo Sa(string server, string password = SaPassword)
         {
-            return new ServerInfo { ServerName = server, AuthenticationType = AuthenticationTypeEnum.SQLServerAuthentication, UserName = "sa", Password = password };
+            return Login(server, "sa", password);
+        }
+
+        public static ServerInfo Login(string server, string user, string password)
+        {
+            return new ServerInfo { ServerName = server, AuthenticationType = AuthenticationTypeEnum.SQLServerAuthentication, UserName = user, Password = password };
         }
 
         public static string NewName(string prefix)
