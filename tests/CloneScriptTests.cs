@@ -132,6 +132,12 @@ namespace SQLpermissions.Tests
             {
                 cmd.ExecuteNonQuery();
                 Assert.Contains(name, SQLhelper.GetDatabaseUsers(conn, "Sales"));
+                cmd.CommandText = "select r.[name] from [Sales].sys.database_role_members m join [Sales].sys.database_principals r on r.[principal_id] = m.[role_principal_id] join [Sales].sys.database_principals u on u.[principal_id] = m.[member_principal_id] where u.[name] = @name order by r.[name]";
+                cmd.Parameters.AddWithValue("@name", name);
+                using (SqlDataReader reader = cmd.ExecuteReader())
+                {
+                    Assert.True(reader.Read() && reader.GetString(0) == "db_datareader" && reader.Read() && reader.GetString(0) == "db_datawriter" && !reader.Read());
+                }
             }
             using (SqlConnection conn = SQLhelper.GetConnection(StandIn.Login(StandIn.Sql2012, name, "App-Pass-1")))
             {
