@@ -36,8 +36,7 @@ namespace SQLpermissions.Tests
         {
             return dialog =>
             {
-                Assert.Contains(text, string.Join(" ", dialog.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Select(f => f.GetValue(dialog) as string)) + dialog.Text);
+                Assert.Contains(text, Dialogs.Describe(dialog));
                 dialog.Close();
             };
         }

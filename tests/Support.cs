@@ -177,7 +177,7 @@ namespace SQLpermissions.Tests
             }));
         }
 
-        static string Describe(Form dialog)
+        public static string Describe(Form dialog)
         {
             var texts = dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog) as string);
