@@ -340,7 +340,9 @@ namespace SQLpermissions.Tests
             Ui.Run(form =>
             {
                 Exception error = Record.Exception(() => Ui.Call(form, "OnHelpRequested", new HelpEventArgs(Point.Empty)));
-                Assert.True(error == null || (error is Win32Exception && error.StackTrace.Contains("labelItem2_Click")), Convert.ToString(error));
+                // Mono's Process.Start(url) always throws; elsewhere the browser opens.
+                Assert.True(Type.GetType("Mono.Runtime") == null ? error == null
+                    : error is Win32Exception && error.StackTrace.Contains("Process.Start") && error.StackTrace.Contains("labelItem2_Click"), Convert.ToString(error));
             });
         }
 
