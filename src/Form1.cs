@@ -49,15 +49,19 @@ namespace SQLpermissions
       }
 
       /// <summary>
-      /// Assigning this property repopulates the source database list and clears the principal type
-      /// and principal combos. Anything that depends on those combos must be restored after the
-      /// assignment, not before.
+      /// Assigning this property closes the previous connection, repopulates the source database
+      /// list and clears the principal type and principal combos. Anything that depends on those
+      /// combos must be restored after the assignment, not before.
       /// </summary>
       private SqlConnection SourceServer
       {
          get { return _sourceServer; }
          set
          {
+            if (_sourceServer != null)
+            {
+               _sourceServer.Dispose();
+            }
             _sourceServer = value;
             PopulateSourceDatabaseCmBx(_sourceServer);
             ResetSourcePrincipalTypeCmBx();
@@ -67,14 +71,19 @@ namespace SQLpermissions
       private SqlConnection _sourceServer;
 
       /// <summary>
-      /// Assigning this property repopulates the target default-database list and clears the new
-      /// principal name. Switching target servers therefore discards a name the user already typed.
+      /// Assigning this property closes the previous connection, repopulates the target
+      /// default-database list and clears the new principal name. Switching target servers
+      /// therefore discards a name the user already typed.
       /// </summary>
       private SqlConnection TargetServer
       {
          get { return _targetServer; }
          set
          {
+            if (_targetServer != null)
+            {
+               _targetServer.Dispose();
+            }
             _targetServer = value;
             PopulateTargetDatabaseCmBx(_targetServer);
             ResetTargetPrincipalTxBx();
@@ -857,15 +866,25 @@ namespace SQLpermissions
             // registered with, not from the open SqlConnection. The principal's SelectedItem is
             // non-null here because ValidateOptions checked it, and the principals were listed
             // from the selected source server.
-            ServerInfo source = (ServerInfo)_SourceServerCmBx.SelectedItem;
-            Core.SQLCredentials credentials = new Core.SQLCredentials(source.AuthenticationType == AuthenticationTypeEnum.SQLServerAuthentication, source.UserName, source.Password);
-            Core.ServerInformation server = new Core.ServerInformation(SourceServer.DataSource, credentials);
-            BackgroundWorker worker = new BackgroundWorker();
-            worker.WorkerReportsProgress = true;
-            Clone.CloneResults result = Clone.UserCloneHelper.GetCloneScript(server, _SourcePrincipalCmBx.SelectedItem.ToString(), GetCloneOptions(), worker);
+            try
+            {
+               ServerInfo source = (ServerInfo)_SourceServerCmBx.SelectedItem;
+               Core.SQLCredentials credentials = new Core.SQLCredentials(source.AuthenticationType == AuthenticationTypeEnum.SQLServerAuthentication, source.UserName, source.Password);
+               Core.ServerInformation server = new Core.ServerInformation(SourceServer.DataSource, credentials);
+               BackgroundWorker worker = new BackgroundWorker();
+               worker.WorkerReportsProgress = true;
+               Clone.CloneResults result = Clone.UserCloneHelper.GetCloneScript(server, _SourcePrincipalCmBx.SelectedItem.ToString(), GetCloneOptions(), worker);
 
-            //populate the syntax editor with the sql...
-            syntaxEditor1.Document.Text = result.Script; 
+               //populate the syntax editor with the sql...
+               syntaxEditor1.Document.Text = result.Script; 
+            }
+            catch (Exception ex)
+            {
+               Log.Error(ex);
+               string message = String.Format("An error occurred when creating script: {0}{0}{1}", Environment.NewLine, ex.Message);
+               MessageBox.Show(this, message,
+                               "Failed to create script", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
          }
       }
 

@@ -121,10 +121,10 @@ namespace SQLpermissions
                 {
                     try
                     {
-                        // The table query is picked from the database's compatibility level rather
-                        // than the server version, so each database in the list can be read with
-                        // its own catalog query.
-                        string query_str = IsSQL2000(conn, database) ? GetTablesQuery2000 : GetTablesQuery2005;
+                        // The table query is picked from the server version, because the catalog
+                        // views a query needs depend on the server, not on the database's
+                        // compatibility level.
+                        string query_str = IsSQL2000(conn) ? GetTablesQuery2000 : GetTablesQuery2005;
 
                         using (SqlCommand sql_cmd = new SqlCommand(string.Format(query_str, QuoteIdentifier(database)), conn))
                         using (SqlDataReader reader = sql_cmd.ExecuteReader())
@@ -514,7 +514,7 @@ namespace SQLpermissions
         }
 
         /// <summary>
-        /// The branch follows the server version, not the database's compatibility level as
+        /// The branch follows the server version, not the database's compatibility level, as
         /// GetTables does, so a level-80 database on a newer server is read through
         /// sys.database_principals.
         /// </summary>

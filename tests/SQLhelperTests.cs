@@ -21,11 +21,13 @@ namespace SQLpermissions.Tests
                 Assert.True(SQLhelper.ConnectionReady(conn, out error));
                 Assert.Null(error);
                 Assert.Equal(is2000, SQLhelper.IsSQL2000(conn));
-                Assert.Equal(is2000, SQLhelper.IsSQL2000(conn, "Sales"));
+                Assert.Equal(is2000, SQLhelper.IsSQL2000(conn, "master"));
+                Assert.False(SQLhelper.IsSQL2000(conn, "Sales"));
                 Assert.False(SQLhelper.IsSQL2000(conn, "NoSuchDatabase"));
                 Assert.Equal(!is2000, SQLhelper.IsSQL2012(conn));
                 Assert.Equal(new[] { "master", "Sales", "Inventory" }, SQLhelper.GetDatabases(conn).ToArray());
-                // The 2000 catalog names a table's owner, the 2005 one its schema.
+                // The 2000 catalog names a table's owner, the 2005 one its schema; the catalog follows
+                // the server, not Sales' compatibility level (70 on the 2000 server).
                 string[] tables = { "dbo.Customers", "dbo.Orders", is2000 ? "appuser.Summary" : "reporting.Summary" };
                 Assert.Equal(Sorted(tables.ToList()), Sorted(SQLhelper.GetTables(conn, "Sales")));
                 Assert.Equal(152, SQLhelper.GetTableSize(conn, "Sales", "dbo.Orders"));

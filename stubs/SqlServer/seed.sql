@@ -60,6 +60,8 @@ UPDATE sys.server_principals SET type = 'G', type_desc = 'WINDOWS_GROUP' WHERE n
 
 -- Sales: tables with sizes in KB, appuser's user, roles and permissions
 USE Sales;
+-- On the 2000-era server Sales keeps an older compatibility level (70) than the server's.
+UPDATE master.dbo.sysdatabases SET cmptlevel = 70 WHERE name = 'Sales' AND cmptlevel = 80;
 INSERT INTO sys.schemas VALUES ('reporting', 5, 1);
 INSERT INTO sys.objects VALUES ('Orders', 245575913, 1, 'U', 'USER_TABLE'), ('Customers', 277576027, 1, 'U', 'USER_TABLE'),
 ('Summary', 309576141, 5, 'U', 'USER_TABLE');
