@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Data.SqlClient;
 
 namespace SQLpermissions
@@ -77,7 +76,7 @@ namespace SQLpermissions
         /// </summary>
         public static List<string> GetDatabases(SqlConnection conn)
         {
-            using (var call = log.InfoCall(string.Format("GetDatabases - {0}", conn.DataSource)))
+            using (log.InfoCall(string.Format("GetDatabases - {0}", conn.DataSource)))
             {
                 List<string> db_list = new List<string>();
                 if (ConnectionReady(conn))
@@ -114,7 +113,7 @@ namespace SQLpermissions
         /// </summary>
         public static List<string> GetTables(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall(string.Format("GetTables - {0}", database)))
+            using (log.InfoCall(string.Format("GetTables - {0}", database)))
             {
                 List<string> tables_list = new List<string>();
                 if (ConnectionReady(conn))
@@ -158,7 +157,7 @@ namespace SQLpermissions
         /// </summary>
         public static long GetTableSize(SqlConnection conn, string database, string table)
         {
-            using (var call = log.InfoCall(string.Format("GetTableSize: {0}.{1}", database, table)))
+            using (log.InfoCall(string.Format("GetTableSize: {0}.{1}", database, table)))
             {
                 long size = -1;
                 if (ConnectionReady(conn))
@@ -208,7 +207,7 @@ namespace SQLpermissions
         /// </summary>
         public static SqlConnection GetConnection(ServerInfo config)
         {
-            using (var call = log.InfoCall("GetConnection"))
+            using (log.InfoCall("GetConnection"))
             {
                 SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
 
@@ -251,7 +250,7 @@ namespace SQLpermissions
         /// </summary>
         public static bool ConnectionReady(SqlConnection conn, out Exception error)
         {
-            using (var call = log.InfoCall("ConnectionReady"))
+            using (log.InfoCall("ConnectionReady"))
             {
                 try
                 {
@@ -282,7 +281,7 @@ namespace SQLpermissions
         /// </summary>
         public static bool IsSQL2000(SqlConnection conn)
         {
-            using (var call = log.InfoCall(string.Format("IsSQL2000 - {0}", conn.DataSource)))
+            using (log.InfoCall(string.Format("IsSQL2000 - {0}", conn.DataSource)))
             {
                 bool ret = false;
                 if (!ConnectionReady(conn))
@@ -319,7 +318,7 @@ namespace SQLpermissions
         /// </summary>
         public static bool IsSQL2000(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall(string.Format("IsSQL2000 - {0} DB: {1}", conn.DataSource, database)))
+            using (log.InfoCall(string.Format("IsSQL2000 - {0} DB: {1}", conn.DataSource, database)))
             {
                 bool ret = false;
                 if (!ConnectionReady(conn))
@@ -402,7 +401,7 @@ namespace SQLpermissions
 
         private static List<string> GetLogins2000(SqlConnection conn)
         {
-            using (var call = log.InfoCall("GetLogins2000"))
+            using (log.InfoCall("GetLogins2000"))
             {
                 List<string> logins = new List<string>();
                 if (ConnectionReady(conn))
@@ -435,7 +434,7 @@ namespace SQLpermissions
 
         private static List<string> GetLogins2005(SqlConnection conn)
         {
-            using (var call = log.InfoCall("GetLogins2005"))
+            using (log.InfoCall("GetLogins2005"))
             {
                 List<string> logins = new List<string>();
                 if (ConnectionReady(conn))
@@ -482,9 +481,9 @@ namespace SQLpermissions
 
         private static List<string> GetServerRoles2005(SqlConnection conn)
         {
-            using (var call = log.InfoCall("GetServerRoles2005"))
+            using (log.InfoCall("GetServerRoles2005"))
             {
-                List<string> logins = new List<string>();
+                List<string> roles = new List<string>();
                 if (ConnectionReady(conn))
                 {
                     try
@@ -498,7 +497,7 @@ namespace SQLpermissions
                             }
                             while (reader.Read())
                             {
-                                logins.Add(reader.GetSqlString(0).ToString());
+                                roles.Add(reader.GetSqlString(0).ToString());
                             }
                             reader.Close();
                         }
@@ -509,7 +508,7 @@ namespace SQLpermissions
                     }
                 }
 
-                return logins;
+                return roles;
             }
         }
 
@@ -530,9 +529,9 @@ namespace SQLpermissions
 
         private static List<string> GetDatabaseRoles2000(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall("GetDatabaseRoles2000"))
+            using (log.InfoCall("GetDatabaseRoles2000"))
             {
-                List<string> logins = new List<string>();
+                List<string> roles = new List<string>();
                 if (ConnectionReady(conn))
                 {
                     try
@@ -548,7 +547,7 @@ namespace SQLpermissions
                             }
                             while (reader.Read())
                             {
-                                logins.Add(reader.GetSqlString(0).ToString());
+                                roles.Add(reader.GetSqlString(0).ToString());
                             }
                             reader.Close();
                         }
@@ -559,15 +558,15 @@ namespace SQLpermissions
                     }
                 }
 
-                return logins;
+                return roles;
             }
         }
 
         private static List<string> GetDatabaseRoles2005(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall("GetDatabaseRoles2005"))
+            using (log.InfoCall("GetDatabaseRoles2005"))
             {
-                List<string> logins = new List<string>();
+                List<string> roles = new List<string>();
                 if (ConnectionReady(conn))
                 {
                     try
@@ -581,7 +580,7 @@ namespace SQLpermissions
                             }
                             while (reader.Read())
                             {
-                                logins.Add(reader.GetSqlString(0).ToString());
+                                roles.Add(reader.GetSqlString(0).ToString());
                             }
                             reader.Close();
                         }
@@ -592,7 +591,7 @@ namespace SQLpermissions
                     }
                 }
 
-                return logins;
+                return roles;
             }
         }
 
@@ -611,9 +610,9 @@ namespace SQLpermissions
 
         private static List<string> GetDatabaseUsers2000(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall("GetDatabaseUsers2000"))
+            using (log.InfoCall("GetDatabaseUsers2000"))
             {
-                List<string> logins = new List<string>();
+                List<string> users = new List<string>();
                 if (ConnectionReady(conn))
                 {
                     try
@@ -627,7 +626,7 @@ namespace SQLpermissions
                             }
                             while (reader.Read())
                             {
-                                logins.Add(reader.GetSqlString(0).ToString());
+                                users.Add(reader.GetSqlString(0).ToString());
                             }
                             reader.Close();
                         }
@@ -638,15 +637,15 @@ namespace SQLpermissions
                     }
                 }
 
-                return logins;
+                return users;
             }
         }
 
         private static List<string> GetDatabaseUsers2005(SqlConnection conn, string database)
         {
-            using (var call = log.InfoCall("GetDatabaseUsers2005"))
+            using (log.InfoCall("GetDatabaseUsers2005"))
             {
-                List<string> logins = new List<string>();
+                List<string> users = new List<string>();
                 if (ConnectionReady(conn))
                 {
                     try
@@ -660,7 +659,7 @@ namespace SQLpermissions
                             }
                             while (reader.Read())
                             {
-                                logins.Add(reader.GetSqlString(0).ToString());
+                                users.Add(reader.GetSqlString(0).ToString());
                             }
                             reader.Close();
                         }
@@ -671,7 +670,7 @@ namespace SQLpermissions
                     }
                 }
 
-                return logins;
+                return users;
             }
         }
     }
