@@ -321,7 +321,6 @@ namespace SQLpermissions
             ServerInfoFrm dialog = new ServerInfoFrm(AllServers, selectedServer);
             if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
-               ServerInfo newInfo = dialog.NewServerInfo;
                SaveServerList();
 
                //refresh the server collections

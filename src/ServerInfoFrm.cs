@@ -23,7 +23,6 @@ namespace SQLpermissions
       Button _OkBtn = new Button();
       Button _CancelBtn = new Button();
 
-      public ServerInfo NewServerInfo { get; private set; }
       public SqlConnection Server { get; private set; }
 
       public ServerInfoFrm(List<ServerInfo> servers, ServerInfo selectedServer)
@@ -111,7 +110,6 @@ namespace SQLpermissions
 
          Servers.RemoveAll(s => String.Compare(s.ServerName, info.ServerName, true) == 0);
          Servers.Add(info);
-         NewServerInfo = info;
          Server = conn;
          DialogResult = DialogResult.OK;
       }
