@@ -14,7 +14,7 @@ using Core = Melretro.SqlAdminToolset.Core;
 namespace SQLpermissions.Tests
 {
     /// <summary>
-    /// The jobs of the program, through Form1 as a user drives it.
+    /// What the program does, through Form1 as a user drives it.
     /// </summary>
     public class ProgramTests
     {
@@ -70,7 +70,6 @@ namespace SQLpermissions.Tests
             return Get<ActiproSoftware.SyntaxEditor.SyntaxEditor>(form, "syntaxEditor1").Document.Text;
         }
 
-        // Job 1
         [Fact]
         public void StartShowsTheTitleAndTheRegisteredServers()
         {
@@ -93,7 +92,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 2
         [Fact]
         public void RegisteringAServerListsItInBothCombosAndKeepsIt()
         {
@@ -142,7 +140,6 @@ namespace SQLpermissions.Tests
             Assert.False(File.Exists(Ui.ServersFile));
         }
 
-        // Jobs 3 and 4
         [Fact]
         public void PickingTheSourceServerOffersServerLoginsAndListsThem()
         {
@@ -165,7 +162,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 5
         [Fact]
         public void PickingTheTargetServerListsItsDatabasesAndClearsTheNewName()
         {
@@ -179,7 +175,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 6
         [Fact]
         public void DatabaseAccessKeepsTheCheckedDatabasesAndCancelKeepsTheEarlierChoice()
         {
@@ -211,7 +206,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 7
         [Fact]
         public void KeepingThePasswordDisablesTheBoxesAndKeepsTheSourceHash()
         {
@@ -228,7 +222,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 8
         [Fact]
         public void CreateScriptWritesTheCloneScriptInTheTargetsForm()
         {
@@ -294,7 +287,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Jobs 9 and 10
         [Fact]
         public void SaveWritesTheScriptAndExecuteMakesALoginThatLogsIn()
         {
@@ -332,7 +324,7 @@ namespace SQLpermissions.Tests
             }
         }
 
-        // Job 11: Mono 6.8 can't open an address (a runtime fault), so there Process.Start throws.
+        // Mono 6.8 can't open an address (a runtime fault), so there Process.Start throws.
         [Fact]
         public void HelpOpensTheFeedbackAddress()
         {
@@ -346,7 +338,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 12
         [Fact]
         public void MarketingPagesShowTheirTabAndFallBackToLocalPages()
         {
@@ -370,7 +361,6 @@ namespace SQLpermissions.Tests
             });
         }
 
-        // Job 13
         [Fact]
         public void ComboItemsDrawAndTheSelectedOneShowsItsFullTextAsATip()
         {

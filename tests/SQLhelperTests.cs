@@ -8,7 +8,7 @@ namespace SQLpermissions.Tests
 {
     public class SQLhelperTests
     {
-        // Job 14: each public call, on a 2005+ server and on a SQL Server 2000 one.
+        // Each public call, on a 2005+ server and on a SQL Server 2000 one.
         [Theory]
         [InlineData(StandIn.Sql2012, false)]
         [InlineData(StandIn.Sql2000, true)]
